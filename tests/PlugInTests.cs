@@ -31,5 +31,28 @@ namespace Tests
       Xunit.Assert.Equal(Rhino.PlugIns.LoadReturnCode.Success, rc);
       Xunit.Assert.Equal("Welcome to RalvoNix Basic", text.Trim());
     }
+
+    [Xunit.Fact]
+    public void PlaningHullRunsItsScriptOnEachRun()
+    {
+      var command = new CompilerNamespace.Command_PlaningHull();
+      for (int run = 0; run < 2; run++)
+      {
+        var args = new object[] { new Rhino.RhinoDoc(), Rhino.Commands.RunMode.Interactive };
+        var text = Run(command, typeof(Rhino.Commands.Command), "RunCommand", args, out var result);
+        Xunit.Assert.Equal(Rhino.Commands.Result.Success, result);
+        Xunit.Assert.StartsWith("PlaningHull: designing a planing hull in <Rhino.RhinoDoc object", text);
+      }
+    }
+
+    [Xunit.Fact]
+    public void DecryptStringRefusesNullAndKeepsEmptyText()
+    {
+      var command = new CompilerNamespace.Command_PlaningHull();
+      var error = Xunit.Assert.Throws<System.Reflection.TargetInvocationException>(() => Run(command, command.GetType(), "DecryptString", new object[] { null }, out _));
+      Xunit.Assert.Equal("text", Xunit.Assert.IsType<System.ArgumentNullException>(error.InnerException).ParamName);
+      Run(command, command.GetType(), "DecryptString", new object[] { "" }, out var text);
+      Xunit.Assert.Equal(string.Empty, text);
+    }
   }
 }
