@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Tests
 {
   /// <summary>
@@ -32,17 +34,32 @@ namespace Tests
       Xunit.Assert.Equal("Welcome to RalvoNix Basic", text.Trim());
     }
 
+    /// <summary>Runs the command twice on one instance, each run a success, and returns what each wrote.</summary>
+    private static string[] RunTwice(Rhino.Commands.Command command)
+    {
+      var texts = new string[2];
+      for (int run = 0; run < texts.Length; run++)
+      {
+        var args = new object[] { new Rhino.RhinoDoc(), Rhino.Commands.RunMode.Interactive };
+        texts[run] = Run(command, typeof(Rhino.Commands.Command), "RunCommand", args, out var result);
+        Xunit.Assert.Equal(Rhino.Commands.Result.Success, result);
+      }
+      return texts;
+    }
+
     [Xunit.Fact]
     public void PlaningHullRunsItsScriptOnEachRun()
     {
-      var command = new CompilerNamespace.Command_PlaningHull();
-      for (int run = 0; run < 2; run++)
-      {
-        var args = new object[] { new Rhino.RhinoDoc(), Rhino.Commands.RunMode.Interactive };
-        var text = Run(command, typeof(Rhino.Commands.Command), "RunCommand", args, out var result);
-        Xunit.Assert.Equal(Rhino.Commands.Result.Success, result);
-        Xunit.Assert.StartsWith("PlaningHull: designing a planing hull in <Rhino.RhinoDoc object", text);
-      }
+      Xunit.Assert.All(RunTwice(new CompilerNamespace.Command_PlaningHull()),
+        text => Xunit.Assert.StartsWith("PlaningHull: designing a planing hull in <Rhino.RhinoDoc object", text));
+    }
+
+    [Xunit.Fact]
+    public void PS_PlaningHullSolvesItsDefinitionOnEachRun()
+    {
+      var lines = new[] { "Length: 8 m", "Beam: 2.6 m", "Deadrise: 18 deg", "Hull: planing hull surface" };
+      var expected = string.Concat(lines.Select(line => "PS_PlaningHull: " + line + System.Environment.NewLine));
+      Xunit.Assert.All(RunTwice(new CompilerNamespace.Command_PS_PlaningHull()), text => Xunit.Assert.Equal(expected, text));
     }
 
     [Xunit.Fact]
