@@ -33,7 +33,6 @@ namespace Rhino.Commands
   [System.Flags]
   public enum Style
   {
-    None = 0,
     Hidden = 1,
     ScriptRunner = 2
   }
