@@ -10,14 +10,14 @@ namespace Tests
     private const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 
     /// <summary>Calls a protected or private method as Rhino does, and returns what it wrote.</summary>
-    private static string Run(object target, System.Type type, string method, object[] args, out object result)
+    private static string Run(object target, string method, object[] args, out object result)
     {
       var output = new System.IO.StringWriter();
       var console = System.Console.Out;
       System.Console.SetOut(output);
       try
       {
-        result = type.GetMethod(method, Flags).Invoke(target, args);
+        result = target.GetType().GetMethod(method, Flags).Invoke(target, args);
       }
       finally
       {
@@ -29,7 +29,7 @@ namespace Tests
     [Xunit.Fact]
     public void LoadingWelcomesAndSucceeds()
     {
-      var text = Run(new CompilerNamespace.CompilerPlugin(), typeof(CompilerNamespace.CompilerPlugin), "OnLoad", new object[] { null }, out var rc);
+      var text = Run(new CompilerNamespace.CompilerPlugin(), "OnLoad", new object[] { null }, out var rc);
       Xunit.Assert.Equal(Rhino.PlugIns.LoadReturnCode.Success, rc);
       Xunit.Assert.Equal("Welcome to RalvoNix Basic", text.Trim());
     }
@@ -41,7 +41,7 @@ namespace Tests
       for (int run = 0; run < texts.Length; run++)
       {
         var args = new object[] { new Rhino.RhinoDoc(), Rhino.Commands.RunMode.Interactive };
-        texts[run] = Run(command, typeof(Rhino.Commands.Command), "RunCommand", args, out var result);
+        texts[run] = Run(command, "RunCommand", args, out var result);
         Xunit.Assert.Equal(Rhino.Commands.Result.Success, result);
       }
       return texts;
@@ -66,9 +66,9 @@ namespace Tests
     public void DecryptStringRefusesNullAndKeepsEmptyText()
     {
       var command = new CompilerNamespace.Command_PlaningHull();
-      var error = Xunit.Assert.Throws<System.Reflection.TargetInvocationException>(() => Run(command, command.GetType(), "DecryptString", new object[] { null }, out _));
+      var error = Xunit.Assert.Throws<System.Reflection.TargetInvocationException>(() => Run(command, "DecryptString", new object[] { null }, out _));
       Xunit.Assert.Equal("text", Xunit.Assert.IsType<System.ArgumentNullException>(error.InnerException).ParamName);
-      Run(command, command.GetType(), "DecryptString", new object[] { "" }, out var text);
+      Run(command, "DecryptString", new object[] { "" }, out var text);
       Xunit.Assert.Equal(string.Empty, text);
     }
   }
