@@ -24,19 +24,19 @@ namespace CompilerNamespace
         var deserializer = new GH_IO.Serialization.GH_Archive();
 
         var resourceManager = new System.Resources.ResourceManager("ScriptCode", System.Reflection.Assembly.GetExecutingAssembly());
-        var encryptedText = resourceManager.GetString("PS_PlaningHull");
-        encryptedText = DecryptString(encryptedText);
+        var text = resourceManager.GetString("PS_PlaningHull");
+        text = DecryptString(text);
 
         // The extension decides the payload format: ".gh" means Base64-encoded binary, anything
         // else is read as XML text.
         if (_definitionName.EndsWith(".gh", System.StringComparison.OrdinalIgnoreCase))
         {
-          var bytes = System.Convert.FromBase64String(encryptedText);
+          var bytes = System.Convert.FromBase64String(text);
           deserializer.Deserialize_Binary(bytes);
         }
 
         else
-          deserializer.Deserialize_Xml(encryptedText);
+          deserializer.Deserialize_Xml(text);
 
         _ghDoc = new Grasshopper.Kernel.GH_Document();
         // Only the "Definition" chunk of the archive is loaded into the new document.
